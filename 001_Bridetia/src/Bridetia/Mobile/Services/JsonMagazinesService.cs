@@ -1,0 +1,22 @@
+using System;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using Bridetia.Mobile.Api;
+
+namespace Bridetia.Mobile.Services
+{    
+    public class JsonMagazinesService : IJsonService<Issue>
+    {
+        /// <summary>
+        /// Unwraps the Issues array from the root object; the error text passes through unchanged.
+        /// </summary>
+        public async Task<Result<Issue[]>> Get(string url)
+        {
+            var _json = new JsonService<ApiMagazineRoot>();
+            var r = await _json.Get(url);
+            return r.IsSuccess 
+                ? Result.Ok<Issue[]>(r.Value.Issues)
+                : Result.Fail<Issue[]>(r.Error);
+        }
+    }
+}

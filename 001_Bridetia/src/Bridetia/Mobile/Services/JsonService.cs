@@ -1,0 +1,39 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using Newtonsoft.Json;
+using Bridetia.Mobile.XamarinCommon;
+
+namespace Bridetia.Mobile.Services
+{
+    public class JsonService<T>
+    {
+        /// <summary>
+        /// Static inside a generic class, so there is one lazily created client per T, each with a
+        /// 20-second timeout.
+        /// </summary>
+        private static HttpClient _client { get;set; } = null;
+        public async Task<Result<T>> Get(string url)
+        {
+            try
+            {
+                // A malformed URL, timeout, network error or JSON error all end in the catch and
+                // come back as a failed Result.
+                var _url = new Uri(url);
+                if (_client == null)
+                {
+                    _client = new HttpClient{ Timeout = new TimeSpan(0,0,20) };
+                }
+                var response = await _client.GetAsync(_url);
+                var json = await response.Content.ReadAsStringAsync();
+                return Result.Ok(JsonConvert.DeserializeObject<T>(json));
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.Report(e, nameof(Get));
+                return Result.Fail<T>(e.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using CSharpFunctionalExtensions;
+using Bridetia.Mobile.Api;
+
+namespace Bridetia.Mobile.Services
+{
+    public class JsonStoriesService<T>: IJsonService<T>
+    {
+        /// <summary>
+        /// Unwraps the Stories array from the root object; the error text passes through unchanged.
+        /// </summary>
+        public async Task<Result<T[]>> Get(string url)
+        {
+            var _json = new JsonService<ApiTStoriesRoot<T>>();
+            var r = await _json.Get(url);
+            return r.IsSuccess 
+                ? Result.Ok(r.Value.Stories)
+                : Result.Fail<T[]>(r.Error);
+        }
+    }
+}

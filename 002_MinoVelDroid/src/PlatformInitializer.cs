@@ -1,0 +1,22 @@
+using Android.App;
+using Android.Content.Res;
+using Bridetia.Mobile.Interfaces;
+using Bridetia.Mobile.Services;
+
+namespace MinoVel.Droid
+{
+    public class PlatformInitializer : IPlatformInitializer
+    {
+        public void Init()
+        {
+            AppGlobals.FilePathService = new FilePathService();
+
+            Resources resources = Application.Context.Resources;
+            // Pixels divided by density give device-independent units, for example 1080 px at 3.0
+            // gives 360.
+            AppGlobals.ScreenWidth = (double)resources.DisplayMetrics.WidthPixels / (double)resources.DisplayMetrics.Density;
+            AppGlobals.ScreenHeight = (double)resources.DisplayMetrics.HeightPixels / (double)resources.DisplayMetrics.Density;
+            AppGlobals.ScreenScaleFactor = (double)resources.DisplayMetrics.Density;
+        }
+    }
+}
