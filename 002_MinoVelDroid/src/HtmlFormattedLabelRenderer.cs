@@ -8,6 +8,8 @@ using Bridetia.Mobile.XamarinCommon;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(HtmlFormattedLabel), typeof(MinoVel.Droid.HtmlFormattedLabelRenderer))]
+
 namespace MinoVel.Droid
 {
     public class HtmlFormattedLabelRenderer : LabelRenderer

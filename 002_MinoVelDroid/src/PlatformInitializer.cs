@@ -3,6 +3,8 @@ using Android.Content.Res;
 using Bridetia.Mobile.Interfaces;
 using Bridetia.Mobile.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(MinoVel.Droid.PlatformInitializer))]
+
 namespace MinoVel.Droid
 {
     public class PlatformInitializer : IPlatformInitializer

@@ -25,7 +25,9 @@ namespace MinoVel
             // Must run before NewsList is built below.
             DLToolkit.Forms.Controls.FlowListView.Init();
 
-            ViewModelsFactory.Init(screenWidth, "https://app.newsfeed.example/Json/", "https://app.newsfeed.example/json/banners2017?websiteid=4006&group=300x100&random=true");
+            // MINOVEL_SERVER points the app at another news server, e.g. one on this machine.
+            var server = System.Environment.GetEnvironmentVariable("MINOVEL_SERVER") ?? "https://app.newsfeed.example";
+            ViewModelsFactory.Init(screenWidth, server + "/Json/", server + "/json/banners2017?websiteid=4006&group=300x100&random=true");
 
             MainPage = new NavigationPage(new Features.News.NewsList()) { Title = AppGlobals.AppName };
         }

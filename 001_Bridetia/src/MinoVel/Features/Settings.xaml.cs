@@ -1,7 +1,6 @@
 using System;
 using Bridetia.Mobile.Services;
 using Bridetia.Mobile.XamarinCommon;
-using Bridetia.Mobile.XamarinCommon.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

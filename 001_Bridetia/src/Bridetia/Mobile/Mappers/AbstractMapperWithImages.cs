@@ -1,5 +1,4 @@
 using Bridetia.Mobile.Api;
-using Bridetia.Mobile.Exceptions;
 using Bridetia.Mobile.Helpers;
 using Bridetia.Mobile.Models.Display;
 using Bridetia.Mobile.Services;

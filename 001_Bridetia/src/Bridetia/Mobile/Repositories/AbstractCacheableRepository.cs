@@ -230,7 +230,7 @@ namespace Bridetia.Mobile.Repositories
         {
             if (!_internetStatus.CanAccessInternet())
             {
-                return Result.Fail<TApi[]>("Can't access internet");
+                return Result.Failure<TApi[]>("Can't access internet");
             }
             var url = _baseUrl;
             if (id == 0)
@@ -239,7 +239,7 @@ namespace Bridetia.Mobile.Repositories
                 if (minId > 0) { 
                     if (_lockedAPI.Contains(minId))
                     {
-                        return Result.Ok();
+                        return Result.Success();
                     }
                     _lockedAPI.Add(minId);
                 }
@@ -264,17 +264,17 @@ namespace Bridetia.Mobile.Repositories
                 _internetStatus.GoOnline();
                 // An empty page returns before the lock is cleared, so the last id stays locked
                 // and CanLoadMore stops API paging from that item.
-                if (!fromApi.Value.Any()) { return Result.Ok(); }
+                if (!fromApi.Value.Any()) { return Result.Success(); }
                 // Stored for display before caching, so the list does not wait for SQLite writes.
                 _storeItems(fromApi.Value.Select(_mapper.ToDisplay));
                 await Cache(fromApi.Value);
                 _lockedAPI.Clear();
-                return Result.Ok();
+                return Result.Success();
             }
             _lockedAPI.Clear();
             // Any failure marks the app offline, which shows the alert on the first change only.
             _internetStatus.GoOffline();
-            return Result.Fail(fromApi.Error);
+            return Result.Failure(fromApi.Error);
         }
 
         protected async Task<Result> _loadFromCache(int id = 0, int take = 20)
@@ -285,7 +285,7 @@ namespace Bridetia.Mobile.Repositories
                 var minDate = existing?.DatePublished ?? DateTime.MaxValue;
                 if (_lockedCacheMinDates.Contains(minDate))
                 {
-                    return Result.Fail("There is no cache");
+                    return Result.Failure("There is no cache");
                 }
                 // Locked before the query. A failed or empty query leaves the date locked, so
                 // offline paging from here stops until Cache clears it; success unlocks it.
@@ -293,20 +293,20 @@ namespace Bridetia.Mobile.Repositories
                 var r = await _cacheService.GetListByDate(minDate, take);
                 if (r.IsFailure)
                 {
-                    return Result.Fail(r.Error);
+                    return Result.Failure(r.Error);
                 }
 
                 _lockedCacheMinDates.Remove(minDate);
                 _storeItems(r.Value.Select(_mapper.ToDisplay));
-                return Result.Ok();
+                return Result.Success();
             }
             else {
                 var cacheItem = await _cacheService.GetById(id);
                 if (cacheItem.IsFailure) {
-                    return Result.Fail(cacheItem.Error);
+                    return Result.Failure(cacheItem.Error);
                 }
                 _storeItems(new [] {cacheItem.Value}.Select(_mapper.ToDisplay));
-                return Result.Ok();
+                return Result.Success();
             }
 
         }

@@ -1,9 +1,7 @@
 using CSharpFunctionalExtensions;
-using Bridetia.Mobile.Exceptions;
 using Bridetia.Mobile.Interfaces;
 using Bridetia.Mobile.Services;
 using Bridetia.Mobile.XamarinCommon;
-using Error = Bridetia.Mobile.XamarinCommon.Error;
 using Result = CSharpFunctionalExtensions.Result;
 
 namespace Bridetia.Mobile.Repositories

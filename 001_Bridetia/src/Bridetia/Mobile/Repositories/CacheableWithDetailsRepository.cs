@@ -6,7 +6,6 @@ using CSharpFunctionalExtensions;
 using Bridetia.Mobile.Interfaces;
 using Bridetia.Mobile.Services;
 using Bridetia.Mobile.XamarinCommon;
-using Error = Bridetia.Mobile.XamarinCommon.Error;
 using Result = CSharpFunctionalExtensions.Result;
 
 namespace Bridetia.Mobile.Repositories

@@ -51,13 +51,13 @@ namespace Bridetia.Mobile.Services
                 await EnsureTableIsCreatedTask();
                 var entry = await _conn.Table<T>().Where(s => s.Id == id).FirstOrDefaultAsync();
                 return entry == null 
-                    ? Result.Fail<T>("No cache avail.")
-                    : Result.Ok(entry);
+                    ? Result.Failure<T>("No cache avail.")
+                    : Result.Success(entry);
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(GetById));
-                return Result.Fail<T>(e.Message);
+                return Result.Failure<T>(e.Message);
             }
 
         }        
@@ -73,15 +73,15 @@ namespace Bridetia.Mobile.Services
                 // returned as a failure, which callers read as "no more cached stories".
                 var entrys = await _conn.Table<T>().OrderByDescending(s => s.DatePublished).Where(s => s.DatePublished < lastDate).Take(take).ToListAsync();
                 return entrys == null 
-                    ? Result.Fail<List<T>>("Undefined cache error") 
+                    ? Result.Failure<List<T>>("Undefined cache error") 
                     : entrys.Any()
-                        ? Result.Ok(entrys) 
-                        : Result.Fail<List<T>>("No more stories in chache");
+                        ? Result.Success(entrys) 
+                        : Result.Failure<List<T>>("No more stories in chache");
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(GetListByDate));
-                return Result.Fail<List<T>>(e.Message);
+                return Result.Failure<List<T>>(e.Message);
             }
 
         }
@@ -92,12 +92,12 @@ namespace Bridetia.Mobile.Services
                 await EnsureTableIsCreatedTask();
                 // Replaces any row with the same primary key.
                 await _conn.InsertOrReplaceAsync(story);
-                return Result.Ok();
+                return Result.Success();
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(UpsertAsync));
-                return Result.Fail(e.Message);
+                return Result.Failure(e.Message);
             }
         }
         public async Task<Result> DeleteByIdAsync(int id) 
@@ -106,12 +106,12 @@ namespace Bridetia.Mobile.Services
             {
                 await EnsureTableIsCreatedTask();
                 await _conn.Table<T>().DeleteAsync(s => s.Id == id);
-                return Result.Ok();
+                return Result.Success();
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(DeleteByIdAsync));
-                return Result.Fail(e.Message);
+                return Result.Failure(e.Message);
             }
         }
         /// <summary>
@@ -123,12 +123,12 @@ namespace Bridetia.Mobile.Services
             {
                 await EnsureTableIsCreatedTask();
                 await _conn.Table<T>().DeleteAsync(s => s.DatePublished < date );
-                return Result.Ok();
+                return Result.Success();
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(DeleteOldAsync));
-                return Result.Fail(e.Message);
+                return Result.Failure(e.Message);
             }
         }
     }

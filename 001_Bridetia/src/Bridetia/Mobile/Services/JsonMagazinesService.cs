@@ -15,8 +15,8 @@ namespace Bridetia.Mobile.Services
             var _json = new JsonService<ApiMagazineRoot>();
             var r = await _json.Get(url);
             return r.IsSuccess 
-                ? Result.Ok<Issue[]>(r.Value.Issues)
-                : Result.Fail<Issue[]>(r.Error);
+                ? Result.Success<Issue[]>(r.Value.Issues)
+                : Result.Failure<Issue[]>(r.Error);
         }
     }
 }

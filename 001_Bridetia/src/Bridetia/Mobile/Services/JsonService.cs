@@ -27,12 +27,12 @@ namespace Bridetia.Mobile.Services
                 }
                 var response = await _client.GetAsync(_url);
                 var json = await response.Content.ReadAsStringAsync();
-                return Result.Ok(JsonConvert.DeserializeObject<T>(json));
+                return Result.Success(JsonConvert.DeserializeObject<T>(json));
             }
             catch (Exception e)
             {
                 ExceptionHelper.Report(e, nameof(Get));
-                return Result.Fail<T>(e.Message);
+                return Result.Failure<T>(e.Message);
             }
         }
     }

@@ -15,8 +15,8 @@ namespace Bridetia.Mobile.Services
             var _json = new JsonService<ApiTStoriesRoot<T>>();
             var r = await _json.Get(url);
             return r.IsSuccess 
-                ? Result.Ok(r.Value.Stories)
-                : Result.Fail<T[]>(r.Error);
+                ? Result.Success(r.Value.Stories)
+                : Result.Failure<T[]>(r.Error);
         }
     }
 }

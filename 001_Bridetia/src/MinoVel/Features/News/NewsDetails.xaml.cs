@@ -4,8 +4,6 @@ using CarouselView.FormsPlugin.Abstractions;
 
 using Bridetia.Mobile.Services;
 using Bridetia.Mobile.XamarinCommon;
-using Bridetia.Mobile.XamarinCommon.Helpers;
-using Bridetia.Mobile.XamarinCommon.ViewModels.Details;
 
 using MinoVel.Infrastructure;
 

@@ -1,6 +1,5 @@
 using System;
 using Bridetia.Mobile.Models.Display;
-using MinoVel.Features.Settings;
 using Bridetia.Mobile.XamarinCommon;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -51,7 +50,7 @@ namespace MinoVel.Features.News
 
         void NavigateToSettings(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Settings.Settings());
+            Navigation.PushAsync(new Settings());
         }
     }
 }

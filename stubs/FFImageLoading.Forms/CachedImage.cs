@@ -1,0 +1,28 @@
+// Stand-in for the FFImageLoading.Forms package (not served here): CachedImage is a plain
+// Xamarin.Forms Image, and the Android renderer's Init has nothing to set up.
+using Xamarin.Forms;
+
+namespace FFImageLoading.Forms
+{
+    public class CachedImage : Image
+    {
+        public static readonly BindableProperty DownsampleToViewSizeProperty =
+            BindableProperty.Create(nameof(DownsampleToViewSize), typeof(bool), typeof(CachedImage), false);
+
+        public bool DownsampleToViewSize
+        {
+            get { return (bool)GetValue(DownsampleToViewSizeProperty); }
+            set { SetValue(DownsampleToViewSizeProperty, value); }
+        }
+    }
+}
+
+namespace FFImageLoading.Forms.Droid
+{
+    public static class CachedImageRenderer
+    {
+        public static void Init(bool? enableFastRenderer)
+        {
+        }
+    }
+}
