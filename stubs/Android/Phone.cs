@@ -124,6 +124,7 @@ namespace Xamarin.Forms.Platform.Android
 
         void Show(Page page)
         {
+            _app.MainPage.IsPlatformEnabled = true;
             page.SendAppearing();
             Describe();
             CurrentPage.Layout(new Rectangle(Point.Zero, _screen));
@@ -155,7 +156,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             switch (element)
             {
-                case Label label: return "label: " + LabelText(label);
+                case Label label: return $"label [{label.FontSize}]: {LabelText(label)}";
                 case Button button: return $"button: [{button.Text}]";
                 case Slider slider: return $"slider: {slider.Value} ({slider.Minimum} to {slider.Maximum})";
                 case Image image: return "image: " + ImageText(image);
@@ -182,6 +183,7 @@ namespace Xamarin.Forms.Platform.Android
             if (element is VisualElement visual && !visual.IsVisible) { yield break; }
             if (element is VisualElement renderable && !_renderers.ContainsKey(element))
             {
+                renderable.IsPlatformEnabled = true;
                 var rendererType = Registrar.Registered.GetHandlerType(element.GetType());
                 if (rendererType != null)
                 {
