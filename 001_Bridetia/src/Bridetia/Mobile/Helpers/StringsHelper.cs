@@ -17,9 +17,6 @@ namespace Bridetia.Mobile.Helpers
         {
             if (string.IsNullOrEmpty(html)) return "";
             html = html.Replace("</p>", "\n").Replace("<br>", "\n").Replace("<br/>", "\n").Replace("<br />", "\n");
-            // Entities are decoded before the tag scan, so an encoded "&lt;" becomes a literal '<'
-            // and hides the text after it up to the next '>'.
-            html = WebUtility.HtmlDecode(html);
             char[] array = new char[html.Length];
             int ind = 0;
             bool br = false;
@@ -36,7 +33,8 @@ namespace Bridetia.Mobile.Helpers
                     ind++;
                 }
             }
-            return new string(array, 0, ind).TrimLines();
+            // Entities are decoded after the tag scan, so an encoded "&lt;" stays text.
+            return WebUtility.HtmlDecode(new string(array, 0, ind)).TrimLines();
         }
 
         /// <summary>
@@ -64,15 +62,15 @@ namespace Bridetia.Mobile.Helpers
 
 
                 html = html.Replace("<span></span>", "").Replace("&nbsp;", " ").Replace("<p><span></span></p>", "");
-                // Opening div and p tags are stripped so the split below can rebuild every block
-                // as one plain paragraph.
-                html = Regex.Replace(html, "<div>|<div [^>]*>|<p>|<p [^>]*>", "", RegexOptions.IgnoreCase);
-
                 // On Android list items become paragraphs and list wrappers are removed.
                 if (Device.RuntimePlatform == Device.Android)
                 {
                     html = html.Replace("li>", "p>").Replace("<ul>", "").Replace("</ul>", "");
                 }
+
+                // Opening div and p tags are stripped so the split below can rebuild every block
+                // as one plain paragraph.
+                html = Regex.Replace(html, "<div>|<div [^>]*>|<p>|<p [^>]*>", "", RegexOptions.IgnoreCase);
 
                 // Fragments that are empty or only whitespace and non-breaking spaces are dropped,
                 // so empty paragraphs never reach the output.

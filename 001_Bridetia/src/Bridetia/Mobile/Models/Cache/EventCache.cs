@@ -11,6 +11,7 @@ namespace Bridetia.Mobile.Models.Cache
     /// </summary>
     public class EventCache : IStory
     {
+        [PrimaryKey]
         public int Id { get; set; }
         public DateTime DatePublished { get; set; }
         public string Location { get; set; }

@@ -23,11 +23,11 @@ namespace Bridetia.Mobile.Models.Display
                     // 168.
                     int height = int.Parse(Regex.Match(Content, "height=\"(\\d+)\"", RegexOptions.IgnoreCase | RegexOptions.Multiline).Groups[1].Value);
                     int width = int.Parse(Regex.Match(Content, "width=\"(\\d+)\"", RegexOptions.IgnoreCase | RegexOptions.Multiline).Groups[1].Value);
-                    // Zero width throws DivideByZeroException, which the ArgumentException handler
-                    // does not catch.
                     return VideoWidth * height / width;
                 }
-                catch (ArgumentException e)
+                // Markup without a size (FormatException) or with zero width
+                // (DivideByZeroException) is reported like any other failure.
+                catch (Exception e)
                 {
                     ExceptionHelper.Report(e, nameof(VideoHeight));
                     return 0;
