@@ -74,14 +74,17 @@ namespace Xamarin.Forms.Platform.Android
         static void Invoke(Action action) => Invoke(() => { action(); return true; });
 
         /// <summary>
-        /// Waits until the UI thread has had nothing to do for a while, so that loads have landed.
+        /// Waits, as a person does, until the UI thread has had nothing to do for a while and no
+        /// spinner shows, so that loads have landed.
         /// </summary>
-        public static void Settle()
+        public void Settle()
         {
             var until = DateTime.Now.AddSeconds(15);
-            while (DateTime.Now < until && (_pending > 0 || (DateTime.Now - _lastWork).TotalMilliseconds < 700))
+            while (DateTime.Now < until)
             {
                 Thread.Sleep(20);
+                if (_pending > 0 || (DateTime.Now - _lastWork).TotalMilliseconds < 700) { continue; }
+                if (!Invoke(() => VisibleNow().OfType<ActivityIndicator>().Any(a => a.IsRunning))) { return; }
             }
         }
 
@@ -96,7 +99,7 @@ namespace Xamarin.Forms.Platform.Android
             _uiThread.Start();
             var phone = new Phone();
             Invoke(phone.Start);
-            Settle();
+            phone.Settle();
             return phone;
         }
 

@@ -19,7 +19,7 @@ namespace MinoVel.Droid
             while ((line = Console.ReadLine()?.Trim()) != null && line != "quit")
             {
                 var done = Touch(phone, line);
-                Phone.Settle();
+                phone.Settle();
                 if (!done) { Console.WriteLine($"(nothing to {line}; {Help})"); }
                 Console.WriteLine(phone.Screen());
                 Console.WriteLine("ready>");
