@@ -173,7 +173,7 @@ namespace Xamarin.Forms.Platform.Android
 
         string CellText(View cell) => string.Join(" | ", Visible(cell).Select(e => e is Label l ? LabelText(l) : e is Image i ? "image: " + ImageText(i) : null).Where(t => !string.IsNullOrEmpty(t)));
 
-        string LabelText(Label label) => _renderers.TryGetValue(label, out var renderer) ? renderer.Text : label.Text ?? label.FormattedText?.ToString();
+        string LabelText(Label label) => _renderers.TryGetValue(label, out var renderer) && renderer != null ? renderer.Text : label.Text ?? label.FormattedText?.ToString();
 
         static string ImageText(Image image) => image.Source is UriImageSource uri ? uri.Uri?.ToString() : (image.Source as FileImageSource)?.File;
 
@@ -188,12 +188,10 @@ namespace Xamarin.Forms.Platform.Android
             {
                 renderable.IsPlatformEnabled = true;
                 var rendererType = Registrar.Registered.GetHandlerType(element.GetType());
-                if (rendererType != null)
-                {
-                    var renderer = (IVisualElementRenderer)Activator.CreateInstance(rendererType, global::Android.App.Application.Context);
-                    renderer.SetElement(renderable);
-                    _renderers[element] = renderer;
-                }
+                var renderer = rendererType == null ? null : (IVisualElementRenderer)Activator.CreateInstance(rendererType, global::Android.App.Application.Context);
+                // Elements without a renderer are kept too, so each is set up once.
+                _renderers[element] = renderer;
+                renderer?.SetElement(renderable);
             }
             yield return element;
             IEnumerable<Element> children;
