@@ -69,7 +69,7 @@ namespace MinoVel.Tests
                 Assert.Equal("https://img.example/w75h75c/a.jpg", shown.SmallImage.Src);
                 Assert.Equal((340, 191), (shown.VideoWidth, shown.VideoHeight));
             }
-            Assert.Equal("Ola Nord", blog.ToDisplay(blog.ToStore(story)).AuthorName);
+            Assert.Equal("Kari", blog.ToDisplay(blog.ToStore(story)).AuthorName);
             Assert.Equal(("Ola Nord", "https://img.example/w360/a.jpg"), (interview.ToDisplay(story).Name, interview.ToDisplay(story).BigImage.Src));
 
             Assert.Null(video.ToDisplay(new CacheFitsAllStories { Id = 1, Images = "not json" }));

@@ -51,6 +51,16 @@ namespace MinoVel.Tests
             var id = banners.GetBannerId();
             Assert.Equal(id - 1, banners.GetBannerId());
             Assert.Null(new BannersRepository(DeadServer).GetBanner());
+
+            var (url, done) = SharedFixture.Serve((200, "[{\"href\":\"a\"},{\"href\":\"b\"},{\"href\":\"c\"}]"), (200, "[{\"href\":\"d\"}]"));
+            var reloaded = new BannersRepository(url);
+            reloaded.LoadBannersCommand.Execute(null);
+            for (var i = 0; i < 100 && reloaded.GetBanner() == null; i++) { await Task.Delay(50); }
+            Assert.Equal("b", reloaded.GetBanner().href);
+            reloaded.LoadBannersCommand.Execute(null);
+            await done;
+            await Task.Delay(500);
+            Assert.Equal("d", reloaded.GetBanner().href);
         }
 
         [Fact]

@@ -47,21 +47,12 @@ namespace MinoVel.Tests
         [Fact]
         public async Task MagazinesReadIssuesAndOpenThemWithAnAnalyticsEvent()
         {
-            var port = NewsServer.FreePort();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            _ = Task.Run(() =>
-            {
-                var context = listener.GetContext();
-                var body = Encoding.UTF8.GetBytes("{\"MagazineID\":7,\"MagazineName\":\"Ports\",\"Issues\":[{\"Id\":31,\"Feature\":\"Winter ports\",\"FeatureDescription\":\"Ice and trade\"," +
+            var (url, _) = SharedFixture.Serve((200, "{\"MagazineID\":7,\"MagazineName\":\"Ports\",\"Issues\":[{\"Id\":31,\"Feature\":\"Winter ports\",\"FeatureDescription\":\"Ice and trade\"," +
                     "\"PageWidthOriginal\":1000,\"PageHeightOriginal\":1400,\"PagesUrl\":\"https://mag.example/pages?id=31\",\"IssueDateFormated\":\"2026-12\"," +
-                    "\"CanonicalUrl\":\"https://mag.example/31\",\"PdfUrl\":\"https://mag.example/31.pdf\"}]}");
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
-            });
+                    "\"CanonicalUrl\":\"https://mag.example/31\",\"PdfUrl\":\"https://mag.example/31.pdf\"}]}"),
+                (500, "{\"Message\":\"An error has occurred.\"}"));
 
-            var issues = await new JsonMagazinesService().Get($"http://127.0.0.1:{port}/magazine");
+            var issues = await new JsonMagazinesService().Get(url + "magazine");
             var issue = new DisplayIssueMapper().ToDisplay(issues.Value.Single());
             Assert.Equal(("Winter ports", "Ice and trade"), (issue.Title, issue.Description));
             Assert.Equal((300, 420), (issue.CoverImage.Width, issue.CoverImage.Height));
@@ -88,6 +79,7 @@ namespace MinoVel.Tests
             Assert.Contains("[analytics] Magazines DownloadPDF", output.ToString());
 
             Assert.True((await new JsonMagazinesService().Get("not a url")).IsFailure);
+            Assert.True((await new JsonMagazinesService().Get(url + "magazine")).IsFailure);
         }
 
         [Fact]

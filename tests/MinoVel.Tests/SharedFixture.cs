@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xunit;
 
@@ -22,6 +25,30 @@ namespace MinoVel.Tests
         public NewsServer Server { get; } = new NewsServer(NewsServer.FreePort());
 
         public static string NewDbPath() => Path.Combine(Phone.NewHome(), "test.db3");
+
+        /// <summary>
+        /// A server of the test's own that gives each request in turn the next status and body.
+        /// </summary>
+        public static (string Url, Task Done) Serve(params (int Status, string Body)[] answers)
+        {
+            var port = NewsServer.FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            var done = Task.Run(() =>
+            {
+                foreach (var (status, body) in answers)
+                {
+                    var context = listener.GetContext();
+                    var bytes = Encoding.UTF8.GetBytes(body);
+                    context.Response.StatusCode = status;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                listener.Stop();
+            });
+            return ($"http://127.0.0.1:{port}/", done);
+        }
 
         public void Dispose() => Server.Dispose();
     }

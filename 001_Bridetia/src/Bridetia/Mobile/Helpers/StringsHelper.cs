@@ -46,7 +46,7 @@ namespace Bridetia.Mobile.Helpers
             if (string.IsNullOrEmpty(s)) return s;
             // preventing empty lines on top
             if (keepEmptyLines == false)
-                s = Regex.Replace(s, @"^(?:[\t ]*(?:\r?\n|\r))+", "", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
+                s = Regex.Replace(s, @"^(?:[\t ]*(?:\r?\n|\r))+", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             // preventing tabs and whitespaces on lines beginning
             s = Regex.Replace(s, @"^(?:[\t ]+)", "", RegexOptions.Multiline);
             // preventing tabs and whitespaces on lines endings

@@ -21,7 +21,7 @@ namespace Bridetia.Mobile.Mappers
                 return new DisplayBlogPost
                 {
                     Id = item.Id,
-                    AuthorName = item.Name,
+                    AuthorName = item.AuthorName,
                     Content = item.Content,
                     DatePublished = item.DatePublished,
                     Description = item.Description,

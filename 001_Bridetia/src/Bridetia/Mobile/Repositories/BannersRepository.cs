@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using CSharpFunctionalExtensions;
 using Bridetia.Mobile.Models;
@@ -33,18 +34,21 @@ namespace Bridetia.Mobile.Repositories
             if (banner.IsFailure) { return; }
             lock(lockable) {
                 banners = banner.Value;
+                // A shorter list starts the rotation again from its first banner.
+                idx = idx < banners.Count ? idx : 0;
             }
         }
 
         private int idx = 0;
         /// <summary>
-        /// Static, so ids decrease across all instances: -1, -2, -3 and so on.
+        /// Static, so ids decrease across all instances: -1, -2, -3 and so on. The lock is each
+        /// instance's own, so the decrement is atomic by itself.
         /// </summary>
         private static int _bannerId = 0;
         public int GetBannerId()
         {
             lock(lockable) {
-                return --_bannerId;
+                return Interlocked.Decrement(ref _bannerId);
             }
         }
         public Banner GetBanner()
