@@ -46,9 +46,9 @@ namespace MinoVel.Droid
             // Null or empty text leaves the flag unset, so formatting waits for the first
             // non-empty text.
             if (string.IsNullOrEmpty(label?.Text)) return;
-            // Formats only once per renderer. Later property changes, including Text, leave the
-            // native text untouched.
-            if (_isFormatted) return;
+            // Formats once per text: a new Text, which the base renderer sets unformatted, is
+            // formatted again; other property changes leave the native text untouched.
+            if (_isFormatted && name != Label.TextProperty.PropertyName) return;
 
             // The flags overload exists only from API 24. ModeLegacy keeps the same parsing as the
             // older call below.

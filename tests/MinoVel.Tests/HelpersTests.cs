@@ -2,6 +2,7 @@ using System;
 using Bridetia.Mobile.Api;
 using Bridetia.Mobile.Helpers;
 using Bridetia.Mobile.Models.Display;
+using Bridetia.Mobile.XamarinCommon;
 using Xunit;
 
 namespace MinoVel.Tests
@@ -50,6 +51,18 @@ namespace MinoVel.Tests
         {
             Assert.Equal("<p>One</p><p>Two</p><p>Three</p>", "<div class='x'>One</div><p></p><p>&nbsp;</p>Two<br/>Three".FixHtml());
             Assert.Equal("<p>Tea</p><p>Milk</p>", "<ul><li>Tea</li><li>Milk</li></ul>".FixHtml());
+        }
+
+        [Fact]
+        public void HtmlFormattedLabelShowsEachNewTextAsHtml()
+        {
+            var label = new HtmlFormattedLabel();
+            var renderer = new MinoVel.Droid.HtmlFormattedLabelRenderer(Android.App.Application.Context);
+            renderer.SetElement(label);
+            label.Text = "<b>One</b> &amp; two";
+            Assert.Equal("One & two", renderer.Text);
+            label.Text = "<p>Three</p>";
+            Assert.Equal("Three", renderer.Text);
         }
 
         [Fact]
