@@ -41,15 +41,13 @@ namespace Bridetia.Mobile.Repositories
 
         private int idx = 0;
         /// <summary>
-        /// Static, so ids decrease across all instances: -1, -2, -3 and so on. The lock is each
-        /// instance's own, so the decrement is atomic by itself.
+        /// Static, so ids decrease across all instances: -1, -2, -3 and so on; the decrement is
+        /// atomic, so no two threads get the same id.
         /// </summary>
         private static int _bannerId = 0;
         public int GetBannerId()
         {
-            lock(lockable) {
-                return Interlocked.Decrement(ref _bannerId);
-            }
+            return Interlocked.Decrement(ref _bannerId);
         }
         public Banner GetBanner()
         {
