@@ -16,9 +16,9 @@ namespace MinoVel.Droid
             Resources resources = Application.Context.Resources;
             // Pixels divided by density give device-independent units, for example 1080 px at 3.0
             // gives 360.
-            AppGlobals.ScreenWidth = (double)resources.DisplayMetrics.WidthPixels / (double)resources.DisplayMetrics.Density;
-            AppGlobals.ScreenHeight = (double)resources.DisplayMetrics.HeightPixels / (double)resources.DisplayMetrics.Density;
-            AppGlobals.ScreenScaleFactor = (double)resources.DisplayMetrics.Density;
+            AppGlobals.ScreenWidth = (double)resources.DisplayMetrics.WidthPixels / resources.DisplayMetrics.Density;
+            AppGlobals.ScreenHeight = (double)resources.DisplayMetrics.HeightPixels / resources.DisplayMetrics.Density;
+            AppGlobals.ScreenScaleFactor = resources.DisplayMetrics.Density;
         }
     }
 }

@@ -76,7 +76,7 @@ namespace MinoVel.Features
                     {
                         AppGlobals.FontSize = FontSize;
 
-                        if (Device.RuntimePlatform == "Android")
+                        if (Device.RuntimePlatform == Device.Android)
                         {
                             _sampleLabel.FontSize = FontSize;
                         }
