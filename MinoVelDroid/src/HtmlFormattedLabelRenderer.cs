@@ -39,7 +39,6 @@ namespace MinoVel.Droid
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             base.OnElementPropertyChanged(sender, e);
-            string name = e.PropertyName;
 
             // This cast throws if the renderer is attached to a plain Label.
             HtmlFormattedLabel label = (HtmlFormattedLabel)Element;
@@ -48,15 +47,15 @@ namespace MinoVel.Droid
             if (string.IsNullOrEmpty(label?.Text)) return;
             // Formats once per text: a new Text, which the base renderer sets unformatted, is
             // formatted again; other property changes leave the native text untouched.
-            if (_isFormatted && name != Label.TextProperty.PropertyName) return;
+            if (_isFormatted && e.PropertyName != Label.TextProperty.PropertyName) return;
 
             // The flags overload exists only from API 24. ModeLegacy keeps the same parsing as the
             // older call below.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
-                Control.SetText(Html.FromHtml($"{label?.Text}", FromHtmlOptions.ModeLegacy), TextView.BufferType.Spannable);
+                Control.SetText(Html.FromHtml(label.Text, FromHtmlOptions.ModeLegacy), TextView.BufferType.Spannable);
             else
 #pragma warning disable CS0618 // Type or member is obsolete
-                Control.SetText(Html.FromHtml($"{label?.Text}"), TextView.BufferType.Spannable);
+                Control.SetText(Html.FromHtml(label.Text), TextView.BufferType.Spannable);
 #pragma warning restore CS0618 // Type or member is obsolete
 
             _isFormatted = true;

@@ -94,9 +94,8 @@ namespace MinoVel
             // The base URL must end with a separator, since the service name is appended directly,
             // e.g.
             // ".../StreamNews?AreaId=5&DescriptionLengthMax=300&DescriptionLengthMin=250&Format=Default".
-            var result = string.Format(_baseUrl + "{0}?AreaId={1}&DescriptionLengthMax={2}&DescriptionLengthMin={3}&Format={4}",
+            return string.Format(_baseUrl + "{0}?AreaId={1}&DescriptionLengthMax={2}&DescriptionLengthMin={3}&Format={4}",
                  name, ar, max, min, format);
-            return result;
         }
 
         #endregion

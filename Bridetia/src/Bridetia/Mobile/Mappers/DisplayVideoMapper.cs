@@ -23,7 +23,7 @@ namespace Bridetia.Mobile.Mappers
             try
             {
                 // Banner is always left null here.
-                var result = new DisplayVideo
+                return new DisplayVideo
                 {
                     Id = item.Id,
                     AuthorName = item.AuthorName,
@@ -37,7 +37,6 @@ namespace Bridetia.Mobile.Mappers
                     SmallImage = GetResizedImage(item.Images, _smallImageSize),
                     Banner = null
                 };
-                return result;
             }
             catch (System.Exception ex)
             {

@@ -17,7 +17,7 @@ namespace Bridetia.Mobile.Mappers
             // may contain nulls.
             try
             {
-                var result = new DisplayNews
+                return new DisplayNews
                 {
                     Id = item.Id,
                     AuthorName = item.AuthorName,
@@ -30,7 +30,6 @@ namespace Bridetia.Mobile.Mappers
                     SmallImage = GetResizedImage(item.Images, _smallImageSize),
                     Banner = null
                 };
-                return result;
             }
             catch (System.Exception ex)
             {

@@ -317,8 +317,7 @@ namespace Bridetia.Mobile.Repositories
         private static string _removeGetParameter(string queryString, string parameterToRemove)
         {
             var keysToRemove = $"(&{parameterToRemove}=[^&]+|{parameterToRemove}=[^&]+&?)";
-            var rtnstring = Regex.Replace(queryString, keysToRemove, "");
-            return rtnstring;
+            return Regex.Replace(queryString, keysToRemove, "");
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Bridetia.Mobile.Repositories
                 if (resultFromCache.IsFailure)
                 {
                     // Empty cache: the API call is awaited so the list is not left blank.
-                    var resultFromApi = await _loadFromAPI(0, fullContent, 3);
+                    await _loadFromAPI(0, fullContent, 3);
                 }
                 else
                 {

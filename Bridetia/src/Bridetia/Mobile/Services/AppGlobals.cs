@@ -53,8 +53,7 @@ namespace Bridetia.Mobile.Services
             AppIdAndroid = appIdAndroid;
             AppIdUWP = appIdUWP;
 
-            var init = DependencyService.Get<IPlatformInitializer>();
-            init.Init();
+            DependencyService.Get<IPlatformInitializer>().Init();
 
             // A service assigned before Init is kept rather than replaced.
             if (FilePathService == null ) {

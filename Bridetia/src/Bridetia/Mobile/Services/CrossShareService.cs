@@ -25,7 +25,6 @@ namespace Bridetia.Mobile.Services
                 return;
             }
             var shareColor = (Color)Application.Current.Resources["Primary"];
-            var color2 = (Color)Application.Current.Resources["Accent"];
             // Xamarin Color channels are 0..1 and ShareColor expects 0..255; e.g. 0.5 becomes 127.
             var pshareColor = new ShareColor((int)(shareColor.R*255), (int)(shareColor.G*255), (int)(shareColor.B*255));
             var pcolor2 = new ShareColor(255, 255, 255);
@@ -50,12 +49,11 @@ namespace Bridetia.Mobile.Services
             if (!CrossShare.IsSupported) { return false; }
             try
             {
-                var result = await CrossShare.Current.Share(new ShareMessage{ 
+                return await CrossShare.Current.Share(new ShareMessage{ 
                     Title = title,
                     Text = text,
                     Url = url,
                 }, null);
-                return result;
             }
             catch (Exception e)
             {

@@ -12,8 +12,7 @@ namespace Bridetia.Mobile.Services
         /// </summary>
         public async Task<Result<Issue[]>> Get(string url)
         {
-            var _json = new JsonService<ApiMagazineRoot>();
-            var r = await _json.Get(url);
+            var r = await new JsonService<ApiMagazineRoot>().Get(url);
             return r.IsSuccess 
                 ? Result.Success<Issue[]>(r.Value.Issues)
                 : Result.Failure<Issue[]>(r.Error);

@@ -20,12 +20,12 @@ namespace Bridetia.Mobile.Services
             {
                 // A malformed URL, timeout, network error, error status or JSON error all end in
                 // the catch and come back as a failed Result.
-                var _url = new Uri(url);
+                var uri = new Uri(url);
                 if (_client == null)
                 {
                     _client = new HttpClient{ Timeout = new TimeSpan(0,0,20) };
                 }
-                var response = await _client.GetAsync(_url);
+                var response = await _client.GetAsync(uri);
                 // An error status fails even when its body is JSON.
                 response.EnsureSuccessStatusCode();
                 var json = await response.Content.ReadAsStringAsync();

@@ -12,8 +12,7 @@ namespace Bridetia.Mobile.Services
         /// </summary>
         public async Task<Result<T[]>> Get(string url)
         {
-            var _json = new JsonService<ApiTStoriesRoot<T>>();
-            var r = await _json.Get(url);
+            var r = await new JsonService<ApiTStoriesRoot<T>>().Get(url);
             return r.IsSuccess 
                 ? Result.Success(r.Value.Stories)
                 : Result.Failure<T[]>(r.Error);

@@ -15,9 +15,7 @@ namespace MinoVel.Features.News
         {
             InitializeComponent();
 
-            var viewModel = ViewModelsFactory.GetListViewModel(Navigation);
-            _viewModel = viewModel;
-            BindingContext = viewModel;
+            BindingContext = _viewModel = ViewModelsFactory.GetListViewModel(Navigation);
         }
 
         protected override void OnSizeAllocated(double width, double height)

@@ -22,8 +22,7 @@ namespace Bridetia.Mobile.Models.Display
         {
             get
             {
-                var content = _content;
-                return content;
+                return _content;
             }
             set
             {
