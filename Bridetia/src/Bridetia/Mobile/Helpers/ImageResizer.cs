@@ -86,14 +86,14 @@ namespace Bridetia.Mobile.Helpers
             {
                 // The larger ratio decides the scale so both sides fit the box, e.g. 1000x500 into
                 // 400x400 gives max(2.5, 1.25) = 2.5 and a result of 400x200.
-                var klw = (decimal)originalWidth / w;
-                var klh = (decimal)originalHeight / h;
-                var z = Math.Max(klw, klh);
+                var widthRatio = (decimal)originalWidth / w;
+                var heightRatio = (decimal)originalHeight / h;
+                var ratio = Math.Max(widthRatio, heightRatio);
                 // A ratio below 1 means the original already fits, so its own size is kept rather
                 // than enlarged.
-                if (z < 1)
+                if (ratio < 1)
                     return ResizedImage(originalWidth, originalHeight, src);
-                return ResizedImage(originalWidth, originalHeight, src, (int)(originalWidth / z), (int)(originalHeight / z));
+                return ResizedImage(originalWidth, originalHeight, src, (int)(originalWidth / ratio), (int)(originalHeight / ratio));
             }
 
             //pad == true, padding is true

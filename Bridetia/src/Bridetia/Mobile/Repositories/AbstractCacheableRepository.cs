@@ -184,12 +184,12 @@ namespace Bridetia.Mobile.Repositories
                         itemsToInsert.Add(item);
                         itemsWithBannersToInsert.Add(item);
                         if ((idx-2)%4==0) {
-                            var i = _banners.GetBanner();
-                            if (i != null)
+                            var nextBanner = _banners.GetBanner();
+                            if (nextBanner != null)
                             {
                                 var banner = new TDisplay {
                                     Id = _banners.GetBannerId(),
-                                    Banner = i,
+                                    Banner = nextBanner,
                                 };
                                 itemsWithBannersToInsert.Add(banner);
                             }

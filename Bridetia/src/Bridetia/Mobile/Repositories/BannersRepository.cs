@@ -29,11 +29,11 @@ namespace Bridetia.Mobile.Repositories
 
         private async Task ExecuteLoadBannersCommand()
         {
-            var banner = await _jsonBanners.Get(_url);
+            var loaded = await _jsonBanners.Get(_url);
             // A failed load keeps the previous list.
-            if (banner.IsFailure) { return; }
+            if (loaded.IsFailure) { return; }
             lock(lockable) {
-                banners = banner.Value;
+                banners = loaded.Value;
                 // A shorter list starts the rotation again from its first banner.
                 idx = idx < banners.Count ? idx : 0;
             }

@@ -5,14 +5,14 @@ namespace Bridetia.Mobile.Models.Display
     public class DisplayImageSize
     {
         /// <summary>
-        /// h defaults to 0 and c, p to false.
+        /// height defaults to 0 and crop, pad to false.
         /// </summary>
-        public DisplayImageSize(int w, int h = 0, bool c = false, bool p = false)
+        public DisplayImageSize(int width, int height = 0, bool crop = false, bool pad = false)
         {
-            Width = w;
-            Height = h;
-            Crop = c;
-            Pad = p;
+            Width = width;
+            Height = height;
+            Crop = crop;
+            Pad = pad;
         }
 
         public int Width
