@@ -26,13 +26,13 @@ namespace Bridetia.Mobile.Services
             }
             var shareColor = (Color)Application.Current.Resources["Primary"];
             // Xamarin Color channels are 0..1 and ShareColor expects 0..255; e.g. 0.5 becomes 127.
-            var pshareColor = new ShareColor((int)(shareColor.R*255), (int)(shareColor.G*255), (int)(shareColor.B*255));
-            var pcolor2 = new ShareColor(255, 255, 255);
+            var barColor = new ShareColor((int)(shareColor.R*255), (int)(shareColor.G*255), (int)(shareColor.B*255));
+            var controlColor = new ShareColor(255, 255, 255);
             var browserOptions = new BrowserOptions {
                     ChromeShowTitle = true, 
-                    ChromeToolbarColor = pshareColor, 
-                    SafariBarTintColor = pshareColor, 
-                    SafariControlTintColor = pcolor2,
+                    ChromeToolbarColor = barColor, 
+                    SafariBarTintColor = barColor, 
+                    SafariControlTintColor = controlColor,
                     UseSafariReaderMode = false,
                     UseSafariWebViewController = true,
                 };
